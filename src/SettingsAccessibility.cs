@@ -35,6 +35,7 @@ namespace com.sap.nw.nwbc.settings
             accSettings.Theme = Theme;
             accSettings.OpticalZoom = OpticalZoom;
             accSettings.BrandingImageFileLocation = BrandingImageFileLocation;
+            accSettings.AllowDataExtraction = AllowDataExtraction;
             accSettings.CustomTheme = CustomTheme;
             accSettings.CustomThemeFileLocation = CustomThemeFileLocation;
             return accSettings;
