@@ -567,6 +567,7 @@ namespace com.sap.nw.nwbc.settings
                             };
 
                             await SqliteWrapper.Instance.Scopes.Insert(scopeRecord);
+                            _ListOfScopes?.Add(scopeRecord.Name, scopeRecord.Id);
 
                             migrationLog += "\n New Scope record with Name " + scopeRecord.Name + " was written into Scopes table.";
                         }
