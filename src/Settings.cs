@@ -385,7 +385,8 @@ namespace com.sap.nw.nwbc.settings
         private static void InitScopes()
         {
             // Once scopes have been loaded from the database, later calls rely only on the
-            // in-memory dictionary, which Store, GetScopeId and DeleteSettings keep up to date.
+            // in-memory dictionary, which Store, GetScopeId, DeleteSettings and MigrateSettings keep
+            // up to date.
             if (_scopesInitializedFromDb)
             {
                 return;
