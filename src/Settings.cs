@@ -584,7 +584,18 @@ namespace com.sap.nw.nwbc.settings
                                 // With no resolver, external entities and DTDs in the file are not
                                 // fetched.
                                 xmlDataDoc.XmlResolver = null;
-                                xmlDataDoc.Load(streamReader);
+                                try
+                                {
+                                    xmlDataDoc.Load(streamReader);
+                                }
+                                catch (XmlException e)
+                                {
+                                    // A malformed file is skipped and kept, so the other files
+                                    // are still imported and the migration is recorded.
+                                    Log.LogException(e, "Skip settings file " + settingsFile);
+                                    migrationLog += "\nSkip settings file => it is not valid XML\n\n";
+                                    continue;
+                                }
                                 // The streams are closed right after loading, so the file can be
                                 // deleted later in this loop.
                                 streamReader.Close();

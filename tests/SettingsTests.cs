@@ -146,6 +146,7 @@ namespace com.sap.nw.nwbc.settings.tests
             File.WriteAllText(recent, "<configuration><setting name=\"Theme\" value=\"Dark\"/><setting name=\"Size\" value=\"12\"/></configuration>");
             File.WriteAllText(old, "<configuration><setting name=\"Theme\" value=\"Light\"/></configuration>");
             File.SetLastWriteTime(old, DateTime.Now.AddMonths(-7));
+            File.WriteAllText(Path.Combine(folder, "Bad" + ModuleName + ".settings"), "<configuration><setting");
 
             Assert.True(await Settings.MigrateSettings(true, folder));
 
