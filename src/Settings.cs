@@ -504,7 +504,7 @@ namespace com.sap.nw.nwbc.settings
 
                 
                 // The existence of this log file is itself the marker for a finished migration.
-                string migrationFile = Path.Combine(folderName, "__migrationLog.txt");;
+                string migrationFile = Path.Combine(folderName, "__migrationLog.txt");
                 if (Directory.Exists(folderName))
                 {
                     var listOfSettingsFiles = Directory.EnumerateFiles(folderName, "*.settings", SearchOption.TopDirectoryOnly).ToList();
@@ -520,7 +520,7 @@ namespace com.sap.nw.nwbc.settings
                         return false;
                     }
                     
-                    Log<Ambits.Runtime>.Infrastructure($"Do migration of {listOfSettingsFiles.Count()} settings files.");
+                    Log<Ambits.Runtime>.Infrastructure($"Do migration of {listOfSettingsFiles.Count} settings files.");
                     int countOfAllSettings = 0;
                     string migrationLog = "";
                     string moduleName = Assembly.GetExecutingAssembly().ManifestModule.Name;
@@ -554,7 +554,6 @@ namespace com.sap.nw.nwbc.settings
                         scope = scope.TrimEnd('.', '_', '-');
                         scope = ConvertUtils.UrlDecode(scope);
 
-                        var scopeId = -1L;
                         var scopeRecord = SqliteWrapper.Instance.Scopes.GetRecordForScopeByName(scope);
                         if (scopeRecord == null)
                         {
@@ -573,7 +572,7 @@ namespace com.sap.nw.nwbc.settings
                             migrationLog += "\n New Scope record with Name " + scopeRecord.Name + " was written into Scopes table.";
                         }
 
-                        scopeId = scopeRecord.Id;
+                        var scopeId = scopeRecord.Id;
 
                         var count = 0;
                         using (var fs = new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
